@@ -60,7 +60,7 @@ public static class AudioHelper
 		AudioManager.instance.FadeAudioOut(audioID, time, isAll);
 	}
 
-	public static void PlayRandomAudio(AudioID[] audios)
+	public static void PlayRandomAudio(params AudioID[] audios)
 	{
 		// The int Random.Range excludes its max, so any element can be picked. An empty array
 		// gives index 0 and throws.

@@ -97,6 +97,55 @@ namespace BRIVONOR
     }
     #endregion
 
+    #region TRANSFORM
+    public static class TransformExtensions
+    {
+        public static void SetLocalRotationX(this Transform transform, float x)
+        {
+            Vector3 angles = transform.localEulerAngles;
+            transform.localEulerAngles = new Vector3(x, angles.y, angles.z);
+        }
+
+        public static void SetLocalX(this Transform transform, float x)
+        {
+            Vector3 position = transform.localPosition;
+            transform.localPosition = new Vector3(x, position.y, position.z);
+        }
+
+        public static void SetLocalZ(this Transform transform, float z)
+        {
+            Vector3 position = transform.localPosition;
+            transform.localPosition = new Vector3(position.x, position.y, z);
+        }
+
+        public static void SetScaleXY(this Transform transform, float x, float y)
+        {
+            transform.localScale = new Vector3(x, y, transform.localScale.z);
+        }
+
+        public static void TranslateY(this Transform transform, float distance)
+        {
+            transform.position += Vector3.up * distance;
+        }
+
+        public static void RotateAroundY(this Transform transform, float angle)
+        {
+            transform.Rotate(0, angle, 0);
+        }
+
+        public static void SetY(this Transform transform, float y)
+        {
+            Vector3 position = transform.position;
+            transform.position = new Vector3(position.x, y, position.z);
+        }
+
+        public static void SetRectX(this RectTransform rectTransform, float x)
+        {
+            rectTransform.anchoredPosition = new Vector2(x, rectTransform.anchoredPosition.y);
+        }
+    }
+    #endregion
+
     #region COLOR
     public static class ColorExtensions
     {

@@ -1,0 +1,23 @@
+public enum AudioID
+{
+	None,
+	Attack_Bow,
+	Attack_Dash,
+	Attack_Fireball,
+	Attack_Hit1,
+	Attack_Hit2,
+	Attack_Hit3,
+	BGMusic,
+	Click,
+	Explode_Big,
+	Explode_Mini,
+	Game_DoubleKill,
+	Game_FinalWave,
+	Game_MonsterKill,
+	Game_Rampage,
+	Game_Stage,
+	Game_TripleKill,
+	Game_UltraKill,
+	Player_Death,
+	UI_UnlockItem
+}

@@ -1,0 +1,6 @@
+public interface IShopItem
+{
+	void InitializeShopItemUI(ShopItemUI itemUI);
+	void HideShopItem();
+	void ShowShopItem();
+}

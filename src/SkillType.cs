@@ -1,0 +1,7 @@
+public enum SkillType
+{
+	Magnet,
+	Frenzy,
+	Shield,
+	Freeze
+}

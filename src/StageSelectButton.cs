@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that marks an item of the stage list.
+/// </summary>
+public class StageSelectButton : MonoBehaviour {
+}
