@@ -61,9 +61,9 @@ public class EnemyAttackBowState : EnemyAttackState
             characterArrowObj.SetActive(false);
         }
 
-        // The fan is centered on the player. For example, 3 arrows with a 10° spread fire at -15,
-        // -5 and 5 degrees.
-        float startAngle = ((float)numberOfArrow/2) * -spreadAngle;
+        // The fan is centered on the player. For example, 3 arrows with a 10° spread fire at -10,
+        // 0 and 10 degrees.
+        float startAngle = ((numberOfArrow - 1) / 2f) * -spreadAngle;
         for(int i = 0; i < numberOfArrow; ++i)
         {
             CreateArrow(startAngle + i*spreadAngle);

@@ -65,9 +65,9 @@ public class EnemyAttackWitchState : EnemyAttackState
 		{
 			characterArrowObj.SetActive(false);
 		}
-		// Integer division centres the spread; for 3 arrows at 20 degrees the base is -20, giving
-		// -20, 0 and 20. For even counts the fan is off centre: 4 arrows give -40 to 20.
-		float baseAngle = numberOfArrow / 2 * -spreadAngle;
+		// The spread is centred on the player; for 3 arrows at 20 degrees the base is -20, giving
+		// -20, 0 and 20, and 4 arrows give -30 to 30.
+		float baseAngle = (numberOfArrow - 1) / 2f * -spreadAngle;
 		for(int i = 0; i < numberOfArrow; i++)
 		{
 			CreateArrow(baseAngle + i * spreadAngle);

@@ -23,6 +23,7 @@ public class EnemyCharacter : BaseCharacter, IHitableObject
 	[Header("Attack")]
 	public float attackRange;
 	public int attackDamage;
+	public float attackTime;
 
 	[Header("Score & Exp")]
 	public int score;
@@ -53,6 +54,7 @@ public class EnemyCharacter : BaseCharacter, IHitableObject
 		moveState = new EnemyMoveState(this, movementSpeed, moveAnimationScale, attackRange);
 		hitState = new CharacterHitState(this, hitTime);
 		deathState = new CharacterDeathState(this, deathTime, score, exp, slowMotionTime, fx_die);
+		attackState = new EnemyAttackMeleeState(this, attackDamage, chargeTime, attackRange, attackTime);
 	}
 
 	protected void OnFreeze(bool isFreeze)

@@ -80,7 +80,7 @@ public class FlyObject : BaseMonoBehaviour, IHitableObject
 
     void Update()
     {
-        t_transform.Translate(t_transform.forward * flySpeed * Time.deltaTime);
+        t_transform.Translate(t_transform.forward * flySpeed * Time.deltaTime, Space.World);
 
         // The projectile is disabled once it is more than 5 units outside the game field.
         if (GameManager.IsInGameField(t_transform.position, 5f) == false)

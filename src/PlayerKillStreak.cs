@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Counts enemy deaths within killStreakTime of each other and, once the chain ends at three or
+/// Counts enemy deaths within killStreakTime of each other and, once the chain ends at two or
 /// more, shows a banner and awards bonus score.
 /// </summary>
 public class PlayerKillStreak : MonoBehaviour {
@@ -67,8 +67,8 @@ public class PlayerKillStreak : MonoBehaviour {
         t_animator.Rebind();
         t_animator.Play(animID_KillStreak, 0, 0f);
 
-        // Cases 1 and 2 never run from CalculateKillStreak, which requires three or more; six or
-        // more kills all share the final banner.
+        // Case 1 never runs from CalculateKillStreak, which requires two or more; six or more
+        // kills all share the final banner.
         switch(currentKillStreak) {
             case 1:
                 break;
@@ -129,13 +129,13 @@ public class PlayerKillStreak : MonoBehaviour {
         // Only a countdown that has gone below zero ends the streak; the component stays enabled
         // in this state until a banner plays and fades.
         if (killStreakCD < 0f) {
-            if (currentKillStreak >= 3) {
+            if (currentKillStreak >= 2) {
                 SetKillStreak();
                 currentState = KillStreakState.WaitToFadeOut;
                 waitFadeOutTimeCD = waitFadeOutTime;
             }
 
-            // The count resets whether or not a banner played, so one or two kills award nothing.
+            // The count resets whether or not a banner played, so a single kill awards nothing.
             currentKillStreak = 0;
         }
     }

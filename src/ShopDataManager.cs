@@ -65,6 +65,7 @@ public class ShopDataManager : Singleton<ShopDataManager>
         DrawShopPage(0);
         Messenger.AddListener(GameEvent.Shop_PurchaseItem, CheckItems);
         Messenger.AddListener<Sprite, string>(GameEvent.Shop_UnlockNewItem, CloseTutorial1);
+        Messenger.AddListener(GameEvent.Shop_WatchAds, OfferWatchAd);
 
         // Tutorial 1 shows only after purchase step 1 is saved and step 2 is not.
         if (!DataManager.LoadBool(GameData.Game_TutorialPurcahseItem2))
@@ -262,11 +263,11 @@ public class ShopDataManager : Singleton<ShopDataManager>
 
     #region Helper functions
     /// <summary>
-    /// The large number is the value returned when no money is stored.
+    /// No stored money reads as 0, as in ChangePlayerMoney.
     /// </summary>
     public static int GetPlayerMoney()
     {
-        return DataManager.GetInt(GameData.Player_Money, 1997997997);
+        return DataManager.GetInt(GameData.Player_Money, 0);
     }
 
     /// <summary>
