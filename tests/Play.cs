@@ -20,8 +20,8 @@ public static class Play
 
     public static void Start(params (GameData key, int value)[] saved)
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         EngineHost.Reset();
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         ResetStatics();
         foreach (var (key, value) in saved) DataManager.SetInt(key, value);
         Scenes.Register();
