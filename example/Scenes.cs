@@ -37,8 +37,8 @@ public static class Scenes
         Camera(false);
         Transform canvas = Ui("Canvas", null).transform;
         HomeControl home = canvas.gameObject.AddComponent<HomeControl>();
-        home.shareTitle = "Dash through the waves";
-        home.shareMessage = "How far can you dash?";
+        home.shareTitle = "My best run";
+        home.shareMessage = "Can you beat my score?";
 
         Button(canvas, "btnPlay", home.PlayGame);
         Button(canvas, "btnTutorial", home.PlayTutorial);
@@ -316,8 +316,8 @@ public static class Scenes
         scenes.imgCover = Picture(managers.transform, "Cover", null);
         scenes.imgCover.color = new Color(0, 0, 0, 0);
         SocialHelper social = managers.AddComponent<SocialHelper>();
-        social.shareTitle = "Dash through the waves";
-        social.shareMessage = "How far can you dash?";
+        social.shareTitle = "My best run";
+        social.shareMessage = "Can you beat my score?";
         ComfirmWindows confirm = managers.AddComponent<ComfirmWindows>();
         confirm.windowsRoot = Ui("ConfirmWindow", managers.transform);
         confirm.txtDesciption = Label(confirm.windowsRoot.transform, "txtDescription", "");

@@ -34,10 +34,11 @@ public class GameProgressBar : BaseMonoBehaviour
 
     void Update()
     {
-        // The bar only animates upward toward the target; otherwise it snaps to desireProgress.
+        // The bar only animates upward toward the target, in real time so that it moves while the
+        // game is paused; otherwise it snaps to desireProgress.
         if (sldProgress.value < desireProgress)
         {
-            sldProgress.value += progressSpeed * Time.deltaTime;
+            sldProgress.value += progressSpeed * Time.unscaledDeltaTime;
             txtProgress.text = (Mathf.Round(sldProgress.value * 100)).ToString() + "%";
 
             CheckStageIconReach(sldProgress.value);

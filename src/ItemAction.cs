@@ -18,6 +18,9 @@ public class ItemAction : IShopItem {
         itemUI.txtItemName.text = strName;
         itemUI.txtItemDescription.text = strDescription;
         itemUI.txtItemStatus.text = strStatus;
+        // The reused UI may hold an upgrade's price and a disabled button; an action is free.
+        itemUI.price = 0;
+        itemUI.btnAction.interactable = true;
 
         // The shop UI is reused, so earlier listeners are cleared to keep one press from firing
         // several actions.

@@ -98,8 +98,8 @@ public class MainCharacter : BaseCharacter, IHitableObject {
     }
 
     public void RevivePlayer() {
-        currentHealth = totalHealth;
-        // Revive restores full health and starts a period of invulnerability.
+        ChangeHealth(totalHealth - currentHealth);
+        // Revive restores full health, health bar included, and starts a period of invulnerability.
         StartCoroutine(IEInvulnerableTime());
         Messenger.Broadcast(GameEvent.Player_ChangeHealth, (int)currentHealth);
     }

@@ -22,8 +22,17 @@ public static class Play
     {
         EngineHost.Reset();
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
-        ResetStatics();
         foreach (var (key, value) in saved) DataManager.SetInt(key, value);
+        Restart();
+    }
+
+    /// <summary>
+    /// Quits and starts the program again on the same save folder.
+    /// </summary>
+    public static void Restart()
+    {
+        EngineHost.Reset();
+        ResetStatics();
         Scenes.Register();
         EngineHost.Start();
         EngineHost.Frame();

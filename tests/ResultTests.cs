@@ -20,4 +20,24 @@ public class ResultTests
         Assert.Equal(41, DataManager.GetInt(GameData.Player_Money));
         Assert.False(InputManager.instance.enabled);
     }
+
+    [Fact]
+    public void AReviveRestoresThePlayersHealthAndHitsEveryEnemy()
+    {
+        Play.Start((GameData.Game_PlayTutorial, 1), (GameData.ItemUpgrade_ReviveTime, 1), (GameData.ItemUpgrade_Health, 1));
+        Play.Load(SceneIndex.MainGame);
+        EnemyCharacter enemy = null;
+        Play.WaitFor(() => (enemy = PoolingHelper.GetListObjectByID(ObjectPoolID.Enemy_Melee)[0].GetComponent<EnemyCharacter>()).isActiveAndEnabled, 5f);
+        MainCharacter.instance.TrueHitObject(5);
+        Play.WaitFor(() => ResultTable.instance.revivePanel.activeSelf, 5f);
+
+        EngineHost.Click("btnRevive");
+        Play.WaitFor(() => MainCharacter.instance.GetCurrentState() == MainCharacter.instance.idleState, 5f);
+
+        Material healthBar = GameObject.Find("HealthBar").GetComponent<Renderer>().sharedMaterial;
+        Assert.Equal(0.5f, healthBar.GetFloat(Shader.PropertyToID("_Cutoff")));
+        Assert.Same(enemy.hitState, enemy.GetCurrentState());
+        Assert.Equal(0, ResultTable.instance.reviveTime);
+        Assert.False(ResultTable.instance.resultPanel.activeSelf);
+    }
 }

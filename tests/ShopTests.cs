@@ -17,4 +17,22 @@ public class ShopTests
         Assert.Equal("900", GameObject.Find("txtPlayerMoney").GetComponent<Text>().text);
         Assert.Equal("Lv.1", GameObject.Find("txtItemNameExtend").GetComponent<Text>().text);
     }
+
+    [Fact]
+    public void TheFreeGoldActionPlaysARewardedVideoAndAddsTheOfferedGold()
+    {
+        Play.Start((GameData.Player_Money, 100));
+        Play.Load(SceneIndex.Shop);
+        EngineHost.Click("btnAction");
+        Assert.Equal(0, DataManager.GetInt(GameData.Player_Money));
+
+        EngineHost.Click("tabAction");
+        Assert.Equal("Free gold", GameObject.Find("txtItemName").GetComponent<Text>().text);
+        EngineHost.Click("btnAction");
+        Assert.Equal("Do you want to watch an ads\n to earn 500 golds?", GameObject.Find("txtDescription").GetComponent<Text>().text);
+        EngineHost.Click("btnConfirmOK");
+
+        Assert.Equal(500, DataManager.GetInt(GameData.Player_Money));
+        Assert.Equal("500", GameObject.Find("txtPlayerMoney").GetComponent<Text>().text);
+    }
 }

@@ -239,6 +239,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; } = World.FrameTime;
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
+        public static float unscaledDeltaTime { get { return World.FrameTime; } }
     }
 
     public static class Input
