@@ -201,6 +201,10 @@ public class JobTests
             Assert.EndsWith("shown", ads[2]);
             Assert.EndsWith("hidden", ads[3]);
             Assert.Contains("watched to the end", ads[4]);
+
+            // A shown interstitial is loaded again when it closes.
+            Assert.Contains("shown and closed", Output(AdsHelper.ShowInterstitial));
+            Assert.True(AdsHelper.IsInterstitialLoaded());
         }
         finally
         {

@@ -33,6 +33,7 @@ public static class Play
     {
         EngineHost.Reset();
         ResetStatics();
+        UnityEngine.Random.InitState(7);
         Scenes.Register();
         EngineHost.Start();
         EngineHost.Frame();
