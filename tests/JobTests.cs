@@ -123,15 +123,7 @@ public class JobTests
     {
         Play.Start((GameData.Game_PlayTutorial, 1), (GameData.ItemUpgrade_Health, 9));
         Play.Load(SceneIndex.MainGame);
-        Play.WaitFor(() =>
-        {
-            foreach (GameObject go in PoolingSystem.instance.GetAliveObjects(new[] { ObjectPoolID.Enemy_Melee }))
-            {
-                EnemyCharacter enemy = go.GetComponent<EnemyCharacter>();
-                if (enemy.GetCurrentState() != enemy.deathState) enemy.TrueHitObject(10);
-            }
-            return GameObject.Find("sldWaveProcess").GetComponent<Slider>().value == 1;
-        }, 20f);
+        Play.KillUntil(() => GameObject.Find("sldWaveProcess").GetComponent<Slider>().value == 1, 20f, ObjectPoolID.Enemy_Melee);
 
         EngineHost.Click("btnPause");
         EngineHost.Wait(1f);

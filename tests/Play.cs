@@ -88,6 +88,22 @@ public static class Play
         }
     }
 
+    /// <summary>
+    /// Kills every enemy of those kinds as it comes, until the condition holds.
+    /// </summary>
+    public static void KillUntil(Func<bool> condition, float seconds, params ObjectPoolID[] enemies)
+    {
+        WaitFor(() =>
+        {
+            foreach (GameObject go in PoolingSystem.instance.GetAliveObjects(enemies))
+            {
+                EnemyCharacter enemy = go.GetComponent<EnemyCharacter>();
+                if (enemy.GetCurrentState() != enemy.deathState) enemy.TrueHitObject(10);
+            }
+            return condition();
+        }, seconds);
+    }
+
     public static Vector3 Pixel(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 
     public static void Tap(Vector3 world)

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,14 +14,7 @@ public class StageTests
         Text stage = GameObject.Find("txtStage").GetComponent<Text>();
         Assert.Equal("1", stage.text);
 
-        Play.WaitFor(() =>
-        {
-            foreach (EnemyCharacter enemy in PoolingSystem.instance.GetAliveObjects(Enemies).Select(go => go.GetComponent<EnemyCharacter>()))
-            {
-                if (enemy.GetCurrentState() != enemy.deathState) enemy.TrueHitObject(10);
-            }
-            return stage.text == "2";
-        }, 30f);
+        Play.KillUntil(() => stage.text == "2", 30f, Enemies);
 
         Assert.True(GameObject.Find("Enviroment2") != null && GameObject.Find("Enviroment1") == null);
         Assert.Equal(1, DataManager.GetInt(GameData.Player_BestStage));
