@@ -116,6 +116,18 @@ public class JobTests
         Assert.Equal("60", GameObject.Find("FPS").GetComponent<Text>().text);
         Play.WaitFor(() => player.GetCurrentState() == player.idleState, 1f);
         Assert.Equal(start.x + player.dashDistance, player.t_transform.position.x, 0.2f);
+
+        // A quick drag is a swipe: a dash in its direction.
+        start = player.t_transform.position;
+        from = Play.Pixel(start);
+        to = Play.Pixel(start + new Vector3(0, 0, -3));
+        EngineHost.Press(from.x, from.y);
+        EngineHost.Frame();
+        EngineHost.Release(to.x, to.y);
+        EngineHost.Frame();
+        Assert.Same(player.attackState, player.GetCurrentState());
+        Play.WaitFor(() => player.GetCurrentState() == player.idleState, 1f);
+        Assert.Equal(start.z - player.dashDistance, player.t_transform.position.z, 0.2f);
     }
 
     [Fact]
