@@ -128,7 +128,7 @@ namespace UnityEngine
             text.AppendLine(string.Format(CultureInfo.InvariantCulture, "== scene {0} {1} | timeScale {2} ==", scene.buildIndex, scene.name, Time.timeScale));
             foreach (GameObject go in World.objects)
             {
-                if (go.transform.parent == null && go.activeInHierarchy) Print(go, 0, text);
+                if (go.transform.parent == null && go.activeInHierarchy) Print(go, 0, Camera.main, text);
             }
             return text.ToString();
         }
@@ -145,10 +145,9 @@ namespace UnityEngine
             return go.GetComponent<Renderer>() != null || go.transform.m_Children.Any(child => child.gameObject.GetComponent<Renderer>() != null);
         }
 
-        static void Print(GameObject go, int depth, StringBuilder text)
+        static void Print(GameObject go, int depth, Camera camera, StringBuilder text)
         {
             List<string> parts = new List<string>();
-            Camera camera = Camera.main;
             if (!(go.transform is RectTransform) && IsPlaced(go))
             {
                 Vector3 p = go.transform.position;
@@ -190,7 +189,7 @@ namespace UnityEngine
             text.AppendLine();
             foreach (Transform child in go.transform.m_Children)
             {
-                if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1, text);
+                if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1, camera, text);
             }
         }
     }
