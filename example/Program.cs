@@ -54,7 +54,7 @@ public static class Program
                     EngineHost.Release(Number(words[1]), Number(words[2]));
                     EngineHost.Frame();
                     break;
-                case "click": EngineHost.Click(words[1]); break;
+                case "click": EngineHost.Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
                 case "scroll": EngineHost.Scroll(words[1], Number(words[2])); break;
                 case "screen": Console.Write(EngineHost.PrintScreen()); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;

@@ -16,6 +16,13 @@ public class ShopTests
         Assert.Equal(1, DataManager.GetInt(GameData.ItemUpgrade_Health));
         Assert.Equal("900", GameObject.Find("txtPlayerMoney").GetComponent<Text>().text);
         Assert.Equal("Lv.1", GameObject.Find("txtItemNameExtend").GetComponent<Text>().text);
+
+        // The second row's button, as `click btnAction 2` presses it.
+        EngineHost.Click("btnAction", 2);
+        Assert.Equal(750, DataManager.GetInt(GameData.Player_Money));
+        Assert.Equal(1, DataManager.GetInt(GameData.ItemUpgrade_Damage));
+        Assert.False(EngineHost.Click("btnAction", 12));
+        Assert.Equal(750, DataManager.GetInt(GameData.Player_Money));
     }
 
     [Fact]

@@ -70,14 +70,15 @@ namespace UnityEngine
 
         /// <summary>
         /// Pointer down, pointer up, then the Button's onClick (when interactable) or the Toggle's
-        /// flip, on the active object of that name.
+        /// flip, on the number-th active object of that name, counted from 1 as the screen lists them.
         /// </summary>
-        public static bool Click(string name)
+        public static bool Click(string name, int number = 1)
         {
-            GameObject go = GameObject.Find(name);
+            GameObject go = World.objects.Where(root => root.transform.parent == null && root.activeInHierarchy)
+                .SelectMany(Shown).Where(shown => shown.name == name).Skip(number - 1).FirstOrDefault();
             if (go == null)
             {
-                Console.WriteLine("[click] no active object named " + name);
+                Console.WriteLine("[click] no active object named " + name + (number > 1 ? " number " + number : ""));
                 return false;
             }
             PointerEventData data = new PointerEventData();
@@ -108,6 +109,21 @@ namespace UnityEngine
             Send<IDragHandler>(go, h => h.OnDrag(data));
             Send<IEndDragHandler>(go, h => h.OnEndDrag(data));
             return true;
+        }
+
+        /// <summary>
+        /// The object and its active children, depth first, in the screen's order.
+        /// </summary>
+        static IEnumerable<GameObject> Shown(GameObject go)
+        {
+            yield return go;
+            foreach (Transform child in go.transform.m_Children)
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    foreach (GameObject shown in Shown(child.gameObject)) yield return shown;
+                }
+            }
         }
 
         static void Send<T>(GameObject go, Action<T> send)
