@@ -12,9 +12,8 @@ public class CharacterHealthBar : BaseMonoBehaviour
 
         // The bar fill is driven through the material's _Cutoff alpha-test threshold.
         proID_cutoff = Shader.PropertyToID("_Cutoff");
-        // sharedMaterial is shared, so every bar using the same material shows the latest value
-        // set.
-        healthBarMaterial = GetComponentInChildren<Renderer>().sharedMaterial;
+        // Each bar drives its own copy of the material.
+        healthBarMaterial = GetComponentInChildren<Renderer>().material;
         originalRotation = t_transform.rotation;
     }
 

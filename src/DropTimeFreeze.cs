@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class DropTimeFreeze : DropObject {
     public static float freezeTime;
+    private static Coroutine freezeCoroutine;
 
     public override void OnCollected() {
         base.OnCollected();
@@ -12,10 +13,10 @@ public class DropTimeFreeze : DropObject {
         // Null callback: the flash is purely visual.
         FlashScreen.instance.Flash(null, 0f, 0.1f, 0f, 0.2f);
 
-        // Stops every coroutine on GameManager, including an earlier freeze, so a new pickup
-        // restarts the freeze timer.
-        GameManager.instance.StopAllCoroutines();
-        GameManager.instance.StartCoroutine(IEFreezeTime(freezeTime));
+        // Stops an earlier freeze, so a new pickup restarts the freeze timer.
+        if (freezeCoroutine != null)
+            GameManager.instance.StopCoroutine(freezeCoroutine);
+        freezeCoroutine = GameManager.instance.StartCoroutine(IEFreezeTime(freezeTime));
         SkillCDManager.instance.AddSkill(SkillType.Freeze, freezeTime);
     }
 

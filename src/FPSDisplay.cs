@@ -15,7 +15,7 @@ public class FPSDisplay : MonoBehaviour
     void Update()
     {
         // Moving average with weight 0.1; the first frames read high, starting from zero.
-        deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+        deltaTime += (Time.unscaledDeltaTime - deltaTime) * 0.1f;
         txtFPS.text = Mathf.Round(1.0f / deltaTime).ToString();
     }
 }

@@ -117,11 +117,13 @@ public class FlashScreen : Singleton<FlashScreen>
             idleTimeCD = idleTime;
             currentState = FlashState.Idle;
 
-            // The callback runs once, at full opacity, while the screen is covered.
+            // The callback runs once, at full opacity, while the screen is covered. It is cleared
+            // first, so that the callback may start another flash.
             if (callbackFunction != null)
             {
-                callbackFunction();
+                Callback callback = callbackFunction;
                 callbackFunction = null;
+                callback();
             }
         }
     }

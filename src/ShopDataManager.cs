@@ -191,8 +191,8 @@ public class ShopDataManager : Singleton<ShopDataManager>
     }
 
     /// <summary>
-    /// Only Upgrade items count. A cost of 0 is skipped, and the cost must be strictly below the
-    /// player's money.
+    /// Only Upgrade items count. A cost of 0 is skipped, and the cost must be at most the
+    /// player's money, as for a purchase.
     /// </summary>
     private bool CheckItemCanBuy(int page)
     {
@@ -204,7 +204,7 @@ public class ShopDataManager : Singleton<ShopDataManager>
             if (item.shopItemType == ShopItemType.Upgrade)
             {
                 var currentCost = item.itemUpgrade.GetCurrentCost();
-                if (currentCost != 0 && currentCost < playerMoney)
+                if (currentCost != 0 && currentCost <= playerMoney)
                 {
                     return true;
                 }

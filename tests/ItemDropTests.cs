@@ -62,6 +62,22 @@ public class ItemDropTests
         Assert.True(dash.dashSpeed > dashSpeed);
     }
 
+    [Fact]
+    public void ATimeFreezeTakenDuringADeathsSlowMotionLetsTheSlowMotionEnd()
+    {
+        Play.Start((GameData.Game_PlayTutorial, 1), (GameData.ItemUpgrade_Health, 3), (GameData.ItemUpgrade_TimeFreeze, 1));
+        Play.Load(SceneIndex.MainGame);
+        GameObject freeze = PoolingHelper.SpawnObject(ObjectPoolID.Item_TimeFreeze, new Vector3(7, 0, 4));
+        freeze.GetComponent<DropObject>().InitializeDropObject(Vector3.zero);
+        EngineHost.Wait(1f);
+
+        ((EnemyCharacter)EnemySpawner.instance.SpawnEnemy(ObjectPoolID.Enemy_Boss)).TrueHitObject(10);
+        Assert.True(Time.timeScale < 1f);
+        Collect(freeze);
+        EngineHost.Wait(8f);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
     /// <summary>
     /// The drop is put at the player's feet, and is taken once it may be.
     /// </summary>

@@ -115,6 +115,12 @@ public class JobTests
         Assert.NotEqual(new Vector3(0, 16, -12), Camera.main.transform.position);
         Assert.Equal("60", GameObject.Find("FPS").GetComponent<Text>().text);
         Play.WaitFor(() => player.GetCurrentState() == player.idleState, 1f);
+
+        // Each enemy's bar shows its own health: the first dies, the second is still hit once.
+        EngineHost.Wait(0.3f);
+        ((EnemyCharacter)first).TrueHitObject(1);
+        Material secondBar = second.GetComponentInChildren<CharacterHealthBar>().GetComponentInChildren<Renderer>().sharedMaterial;
+        Assert.Equal(0.75f, secondBar.GetFloat(Shader.PropertyToID("_Cutoff")));
         Assert.Equal(start.x + player.dashDistance, player.t_transform.position.x, 0.2f);
 
         // A quick drag is a swipe: a dash in its direction.
@@ -140,6 +146,7 @@ public class JobTests
         EngineHost.Click("btnPause");
         EngineHost.Wait(1f);
         Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("60", GameObject.Find("FPS").GetComponent<Text>().text);
         Assert.Equal("17%", GameObject.Find("txtProgress").GetComponent<Text>().text);
         Assert.Equal(3, EngineHost.PrintScreen().Split('\n').Count(line => line.Contains("StageIcon(Clone)")));
         EngineHost.Click("btnMaxLevel");
@@ -236,7 +243,7 @@ public class JobTests
     [Fact]
     public void AButtonGrowsWithAClickWhilePressedAndTheShopNotificationPulses()
     {
-        Play.Start((GameData.Player_Money, 500));
+        Play.Start((GameData.Player_Money, 100));
         ButtonPushScript button = GameObject.Find("btnPlay").GetComponent<ButtonPushScript>();
 
         button.OnPointerDown(null);

@@ -40,4 +40,22 @@ public class ResultTests
         Assert.Equal(0, ResultTable.instance.reviveTime);
         Assert.False(ResultTable.instance.resultPanel.activeSelf);
     }
+
+    [Fact]
+    public void AReviveWhoseHitKillsTheFinalBossEndsTheGame()
+    {
+        Play.Start((GameData.Game_PlayTutorial, 1), (GameData.ItemUpgrade_ReviveTime, 1));
+        Play.Load(SceneIndex.MainGame);
+        EngineHost.Wait(1f);
+        EnemyCharacter boss = (EnemyCharacter)EnemySpawner.instance.SpawnEnemy(ObjectPoolID.Enemy_FinalBoss);
+        EngineHost.Frame();
+        boss.TrueHitObject(9);
+        MainCharacter.instance.TrueHitObject(5);
+        Play.WaitFor(() => ResultTable.instance.revivePanel.activeSelf, 5f);
+
+        EngineHost.Click("btnRevive");
+        Play.WaitFor(() => ResultTable.instance.resultPanel.activeSelf, 10f);
+        Assert.Same(boss.deathState, boss.GetCurrentState());
+        Assert.Equal(1f, Time.timeScale);
+    }
 }

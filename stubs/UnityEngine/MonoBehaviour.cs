@@ -29,6 +29,11 @@ namespace UnityEngine
             return coroutine;
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine.owner == this) routine.done = true;
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in World.coroutines)
