@@ -3,9 +3,12 @@ using System.Collections;
 using BRIVONOR;
 
 public class CameraScript : Singleton<CameraScript> {
+    // The camera's resting place: a shake and a zoom both start from it and go back to it.
+    private Vector3 originalPosition;
 
     void Start()
     {
+        originalPosition = t_transform.position;
         // The aspect ratio maps onto 0..1 from 1.33 (4:3) to 1.77 (16:9); Lerp clamps ratios
         // outside that range. A 4:3 screen gets fov 53 and pitch 56.5, a 16:9 screen gets fov 45
         // and pitch 53.
@@ -22,8 +25,8 @@ public class CameraScript : Singleton<CameraScript> {
     #region Camera Shake
     public void ShakeCamera(float duration, float magnitude)
     {
-        // Stopping everything first keeps an earlier shake from restoring its own saved position
-        // over this one. Note that this also stops a running zoom.
+        // Stopping everything first keeps an earlier shake from running on over this one. Note that
+        // this also stops a running zoom; the shake ends at the resting place.
         StopAllCoroutines();
         StartCoroutine(IEShake(duration, magnitude));
     }
@@ -36,7 +39,7 @@ public class CameraScript : Singleton<CameraScript> {
     IEnumerator IEZoom(float delay, float zoomTime, float zoomSize, float zoomInTime, float zoomOutTime, Vector3 zoomPosition)
     {
         yield return new WaitForSeconds(delay);
-        Vector3 originalCamPosition = t_transform.position;
+        Vector3 originalCamPosition = originalPosition;
         // Moves the camera the share 1 - 1/zoomSize of the way to the target, so a zoomSize of 2
         // goes halfway and 1 does not move at all.
         Vector3 maxZoomCamPosition = Vector3.Lerp(originalCamPosition, zoomPosition, 1 - (1 / zoomSize));
@@ -67,7 +70,7 @@ public class CameraScript : Singleton<CameraScript> {
     IEnumerator IEShake(float duration, float magnitude)
     {
         float elapsed = 0f;
-        var originalCamPos = t_transform.position;
+        var originalCamPos = originalPosition;
         while (elapsed < duration)
         {
             elapsed += Time.deltaTime;
@@ -85,7 +88,7 @@ public class CameraScript : Singleton<CameraScript> {
 
             yield return null;
         }
-        // The saved position is restored exactly, so no random offset is left behind.
+        // The resting place is restored exactly, so no random offset is left behind.
         t_transform.position = originalCamPos;
     }
     #endregion

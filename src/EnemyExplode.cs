@@ -24,15 +24,15 @@ public class EnemyExplode : EnemyCharacter
 			ChangeState(attackState);
 		}
 
-		// If frozen, it shatters: it is hidden, moved off the field and reported dead, with no
-		// blast.
+		// If frozen, it shatters: it is hidden, reported dead where it stood and moved off the
+		// field, with no blast.
 		if(isFreezed)
 		{
 			PoolingHelper.SpawnObject(ObjectPoolID.FX_IceDeath, t_transform.position);
 			OnFreeze(false);
 			SetActiveCharacter(false);
-			t_transform.position = Vector3.one * 100;
 			Messenger.Broadcast<Vector3>(GameEvent.Enemy_Die, t_transform.position);
+			t_transform.position = Vector3.one * 100;
 		}
 	}
 }

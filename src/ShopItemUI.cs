@@ -45,8 +45,7 @@ public class ShopItemUI : BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Only disables the button and never re-enables it. A price of 0 skips the check, and the
-    /// default here differs from GetPlayerMoney's.
+    /// Only disables the button and never re-enables it. A price of 0 skips the check.
     /// </summary>
     public void CheckCanPurchase()
     {
@@ -55,7 +54,7 @@ public class ShopItemUI : BaseMonoBehaviour
             return;
         }
         
-        var playerMoney = DataManager.GetInt(GameData.Player_Money, 100);
+        var playerMoney = ShopDataManager.GetPlayerMoney();
         if (playerMoney < price)
         {
             btnAction.interactable = false;

@@ -106,12 +106,18 @@ public class ItemDropTests
         Assert.DoesNotContain(PoolingHelper.GetListObjectByID(ObjectPoolID.Item_Magnet), go => go.activeSelf);
         Assert.DoesNotContain(PoolingHelper.GetListObjectByID(ObjectPoolID.Item_PowerUp), go => go.activeSelf);
         EnemyCharacter enemy = AliveMelee();
+        EnemyCharacter bomber = (EnemyCharacter)EnemySpawner.instance.SpawnEnemy(ObjectPoolID.Enemy_SuicideBomber);
+        bomber.t_transform.position = new Vector3(-7, 0, -4);
 
         Collect(shield);
         Assert.True(MainCharacter.instance.HitObject(1));
         Assert.Same(MainCharacter.instance.idleState, MainCharacter.instance.GetCurrentState());
         Collect(freeze);
         Assert.False(enemy.GetAnimator().enabled);
+        // A frozen bomber shatters at a hit, and its coin drops where it stood.
+        Vector3 stood = bomber.t_transform.position;
+        bomber.TrueHitObject(1);
+        Assert.Contains(PoolingHelper.GetListObjectByID(ObjectPoolID.Item_Coin), go => go.activeSelf && go.transform.position == stood);
         Assert.Contains("FreezeIce_", EngineHost.PrintScreen());
         Assert.Equal(2, SkillCDManager.instance.listSkillUI.Count);
         enemy.t_transform.position = MainCharacter.GetPlayerPosition() + new Vector3(2, 0, 0);

@@ -13,8 +13,13 @@ public class ResultTests
         coin.InitializeDropObject(Vector3.zero);
         Play.WaitFor(() => !coin.t_gameObject.activeSelf, 2f);
 
+        // A combo's shake during the death's zoom leaves the camera where it rests.
         MainCharacter.instance.TrueHitObject(5);
+        EngineHost.Wait(0.5f);
+        Messenger.Broadcast(GameEvent.AttackCombo);
         Play.WaitFor(() => ResultTable.instance.resultPanel.activeSelf, 5f);
+        EngineHost.Wait(2f);
+        Assert.Equal(new Vector3(0, 16, -12), Camera.main.transform.position);
 
         Assert.Equal("1", ResultTable.instance.txtCoin.text);
         Assert.Equal(41, DataManager.GetInt(GameData.Player_Money));

@@ -7,6 +7,11 @@ public class ShopTests
     [Fact]
     public void BuyingAnUpgradeTakesItsPriceAndRaisesItsLevel()
     {
+        // A new player has no gold, so not even the cheapest upgrade can be bought.
+        Play.Start();
+        Play.Load(SceneIndex.Shop);
+        Assert.False(GameObject.Find("btnAction").GetComponent<Button>().interactable);
+
         Play.Start((GameData.Player_Money, 1000));
         Play.Load(SceneIndex.Shop);
 
