@@ -118,6 +118,7 @@ public class HomeControl : MonoBehaviour
         tex.Apply();
 
         byte[] dataToSave = tex.EncodeToPNG();
+        Destroy(tex);
 
         // The name has one-second resolution, so captures within the same second overwrite each
         // other.
@@ -138,7 +139,7 @@ public class HomeControl : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareMessage + "\nDownload the game on Play store at: \n" + strStoreLink);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), shareTitle);
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

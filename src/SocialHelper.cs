@@ -49,6 +49,7 @@ public class SocialHelper : Singleton<SocialHelper> {
         tex.Apply();
 
         byte[] dataToSave = tex.EncodeToPNG();
+        Destroy(tex);
 
         // The file name has one-second resolution, so two captures within the same second write to
         // the same file.
@@ -70,7 +71,7 @@ public class SocialHelper : Singleton<SocialHelper> {
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareMessage + "\nDownload the game on Play store at: \n" + strStoreLink);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), shareTitle);
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

@@ -149,10 +149,10 @@ namespace BRIVONOR
     #region COLOR
     public static class ColorExtensions
     {
-        public static void SetColorA(this Color color, float alpha) { color = new Color(color.r, color.g, color.b, alpha); }
-        public static void SetColorB(this Color color, float blue) { color = new Color(color.r, color.g, blue, color.a); }
-        public static void SetColorR(this Color color, float red) { color = new Color(red, color.g, color.b, color.a); }
-        public static void SetColorG(this Color color, float green) { color = new Color(color.r, green, color.b, color.a); }
+        public static void SetColorA(ref this Color color, float alpha) { color = new Color(color.r, color.g, color.b, alpha); }
+        public static void SetColorB(ref this Color color, float blue) { color = new Color(color.r, color.g, blue, color.a); }
+        public static void SetColorR(ref this Color color, float red) { color = new Color(red, color.g, color.b, color.a); }
+        public static void SetColorG(ref this Color color, float green) { color = new Color(color.r, green, color.b, color.a); }
     }
     #endregion
 }

@@ -125,8 +125,9 @@ namespace UnityEngine
                 MarkDestroyed(go);
                 return;
             }
-            Component component = (Component)obj;
-            if (component is Transform) return;
+            Component component = obj as Component;
+            if (component == null) obj.destroyed = true;
+            if (component == null || component is Transform) return;
             component.OnDeactivated();
             component.destroyed = true;
             component.gameObject.components.Remove(component);
