@@ -199,6 +199,7 @@ public class AdsManager : Singleton<AdsManager>
 
     private void Interstitial_OnAdClosed(object sender, EventArgs e)
     {
+        interstitial.Destroy();
         RequestInterstitial();
     }
 

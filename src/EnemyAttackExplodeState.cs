@@ -15,7 +15,8 @@ public class EnemyAttackExplodeState : EnemyAttackState
 		this.explodeTime = explodeTime;
 
 		character_renderer = character.t_rendererObj.GetComponent<Renderer>();
-		this.flashMaterial = flashMaterial;
+		// Each enemy flashes its own copy, so the shared asset and the other enemies are untouched.
+		this.flashMaterial = new Material(flashMaterial);
 		this.normalMaterial = normalMaterial;
 		this.sprCircle = sprCircle;
 	}

@@ -36,6 +36,9 @@ public class EnemyBoss2 : EnemyCharacter
 	public override void Update()
 	{
 		base.Update();
+		// Frozen, it neither moves nor summons.
+		if(isFreezed)
+			return;
 		if(summonRateCD > 0)
 		{
 			summonRateCD -= Time.deltaTime;

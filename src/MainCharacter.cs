@@ -55,7 +55,7 @@ public class MainCharacter : BaseCharacter, IHitableObject {
             Debug.LogWarning("There is more than one main character in scene");
         }
 
-        // Clears the static reference when any scene unloads so a later scene does not keep
+        // Clears the static reference when its scene unloads so a later scene does not keep
         // pointing at a destroyed player.
         SceneManager.sceneUnloaded += OnSceneUnloaded;
 
@@ -265,6 +265,7 @@ public class MainCharacter : BaseCharacter, IHitableObject {
 
     private void OnSceneUnloaded(Scene scene) {
         instance = null;
+        SceneManager.sceneUnloaded -= OnSceneUnloaded;
     }
 
     /// <summary>

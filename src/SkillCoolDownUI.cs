@@ -30,8 +30,8 @@ public class SkillCoolDownUI : BaseMonoBehaviour {
     }
 
     public void SetSkillCoolDownTime(float duration) {
-        // Resets only the remaining time; duration keeps its first value, so a longer reset gives
-        // a negative fill until it drops below duration.
+        // Restarts the countdown over the new duration, so the cover fills from 0 again.
+        this.duration = duration;
         durationCD = duration;
     }
 

@@ -30,11 +30,13 @@ namespace BRIVONOR
         {
             base.Awake();
 
-            // A duplicate destroys its own GameObject and leaves the first instance in place.
+            // A duplicate destroys its own GameObject, leaves the first instance in place and does not
+            // listen for scene unloads.
             if (s_instance != null && s_instance != this)
             {
                 Debug.Log(string.Format("An instance of <{0}> already exist : <{1}>, So destroy this instance : <{2}>!!", typeof(T).ToString(), s_instance.gameObject.name, gameObject.name));
                 Destroy(t_gameObject);
+                return;
             }
             else
             {
@@ -48,8 +50,10 @@ namespace BRIVONOR
 
         public virtual void OnSceneUnloaded(Scene scene)
         {
-            // Clears the cache, so the next access finds the new scene's instance.
+            // Clears the cache, so the next access finds the new scene's instance, and stops
+            // listening, as this instance goes with its scene.
             s_instance = null;
+            SceneManager.sceneUnloaded -= OnSceneUnloaded;
         }
     }
 }

@@ -110,6 +110,15 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[ads] interstitial " + adUnitId + " shown and closed");
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Releases the ad: it is no longer loaded and raises no more events.
+        /// </summary>
+        public void Destroy()
+        {
+            isLoaded = false;
+            OnAdClosed = null;
+        }
     }
 
     public class RewardBasedVideoAd
