@@ -9,12 +9,12 @@ public static class CameraHelper
     #region Camera Shake
     public static void ShakeCamera(float duration, float magnitude)
     {
-        Singleton<CameraScript>.instance.ShakeCamera(duration, magnitude);
+        CameraScript.instance.ShakeCamera(duration, magnitude);
     }
 
     public static void ZoomCamera(float delay, float zoomTime, float zoomSize, float zoomInTime, float zoomOutTime, Vector3 zoomPosition)
     {
-        Singleton<CameraScript>.instance.ZoomCamera(delay, zoomTime, zoomSize, zoomInTime, zoomOutTime, zoomPosition);
+        CameraScript.instance.ZoomCamera(delay, zoomTime, zoomSize, zoomInTime, zoomOutTime, zoomPosition);
     }
     #endregion
 }

@@ -69,7 +69,7 @@ public class InputManager : Singleton<InputManager> {
         if (gamePlane.Raycast(mouseRay, out rayDistance))
         {
             Vector3 truePos = mouseRay.GetPoint(rayDistance);
-            Rect gameField = Singleton<GameManager>.instance.gameField;
+            Rect gameField = GameManager.instance.gameField;
             return new Vector3(Mathf.Clamp(truePos.x, gameField.xMin, gameField.xMax),
                 truePos.y, Mathf.Clamp(truePos.z, gameField.yMin, gameField.yMax));
         }
