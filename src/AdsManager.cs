@@ -83,8 +83,7 @@ public class AdsManager : Singleton<AdsManager>
     //=== METHOD
     private AdRequest CreateAdRequest()
     {
-        AdRequest req = new AdRequest.Builder().Build();
-        return req;
+        return new AdRequest.Builder().Build();
     }
 
     private void RequestBanner()

@@ -18,7 +18,7 @@ public class DataManager : MonoBehaviour {
 
     public static bool LoadBool(GameData dataID, bool defaultValue = false) {
         // Only a stored 1 reads as true; any other stored integer reads as false.
-        return (PlayerPrefs.GetInt(dataID.ToString(), defaultValue ? 1 : 0) == 1) ? true : false;
+        return PlayerPrefs.GetInt(dataID.ToString(), defaultValue ? 1 : 0) == 1;
     }
 
     public static void SaveBool(GameData dataID, bool saveValue) {

@@ -231,7 +231,7 @@ public class EnemySpawner : Singleton<EnemySpawner>
     {
         float result = 0;
         result += currentStage * (1f / spawnStages.Length);
-        result += currentWave * (1 / ((float)spawnStages.Length) / spawnStages[currentStage].waves.Length);
+        result += currentWave * (1f / spawnStages.Length / spawnStages[currentStage].waves.Length);
         return result;
     }
 

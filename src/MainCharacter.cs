@@ -101,7 +101,7 @@ public class MainCharacter : BaseCharacter, IHitableObject {
         ChangeHealth(totalHealth - currentHealth);
         // Revive restores full health, health bar included, and starts a period of invulnerability.
         StartCoroutine(IEInvulnerableTime());
-        Messenger.Broadcast(GameEvent.Player_ChangeHealth, (int)currentHealth);
+        Messenger.Broadcast(GameEvent.Player_ChangeHealth, currentHealth);
     }
 
     public override void ChangeHealth(int healthReceive) {
@@ -118,7 +118,7 @@ public class MainCharacter : BaseCharacter, IHitableObject {
 
         base.ChangeHealth(healthReceive);
 
-        Messenger.Broadcast(GameEvent.Player_ChangeHealth, (int)currentHealth);
+        Messenger.Broadcast(GameEvent.Player_ChangeHealth, currentHealth);
     }
 
     private void OnTriggerEnter(Collider other) {

@@ -33,7 +33,7 @@ public class PoolingSystem : Singleton<PoolingSystem>
 				// Each id must be unique, because Dictionary.Add throws on a duplicate key.
 				mainPools.Add(startupPools[i].id, objList);
 				for (int j = 0; j < sp.amount; j ++) {
-					GameObject go 	= (GameObject)Instantiate(sp.prefab);
+					GameObject go 	= Instantiate(sp.prefab);
 					go.SetActive(false);
 					go.name			= startupPools[i].id.ToString() + "_" + j;
 					objList.Add(go);
@@ -45,9 +45,8 @@ public class PoolingSystem : Singleton<PoolingSystem>
 	//===========================================
 	public GameObject GetEnemyObject(ObjectPoolID type)
 	{
-	    List<GameObject> goList		= new List<GameObject>();
 		// An id with no pool throws KeyNotFoundException here, before the None check runs.
-		goList							= mainPools[type];
+		List<GameObject> goList		= mainPools[type];
 
 		//check valid
 		if (type == ObjectPoolID.None || goList == null || goList.Count == 0) {
@@ -83,7 +82,7 @@ public class PoolingSystem : Singleton<PoolingSystem>
 		}
 
 		//instantiate object
-		GameObject newGO	= (GameObject)Instantiate(prefabGO);
+		GameObject newGO	= Instantiate(prefabGO);
 		newGO.SetActive(true);
 		// The name index is the count before adding; for example, 5 pooled objects gives "_5".
 		newGO.name 			= type.ToString() + "_" + goList.Count;
@@ -93,8 +92,7 @@ public class PoolingSystem : Singleton<PoolingSystem>
 	//===========================================
 	public GameObject GetObject(ObjectPoolID type)
 	{
-	    List<GameObject> goList		= new List<GameObject>();
-		goList							= mainPools[type];
+		List<GameObject> goList		= mainPools[type];
 
 		//check valid
 		if (type == ObjectPoolID.None || goList == null || goList.Count == 0) {
@@ -123,7 +121,7 @@ public class PoolingSystem : Singleton<PoolingSystem>
 		}
 
 		//instantiate object
-		GameObject newGO	= (GameObject)Instantiate(prefabGO);
+		GameObject newGO	= Instantiate(prefabGO);
 		newGO.SetActive(true);
 		newGO.name 			= type.ToString() + "_" + goList.Count;
 		goList.Add(newGO);
@@ -157,9 +155,8 @@ public class PoolingSystem : Singleton<PoolingSystem>
 	//hack function for only editor
 	void OnValidate () {
 		//sort object by id
-		IComparer<StartupPool> temp = new PoolingObjectSort();
         // Runs in the editor when inspector values change, keeping entries ordered by id.
-        System.Array.Sort(startupPools, temp);
+        System.Array.Sort(startupPools, new PoolingObjectSort());
 	}
 }
 
