@@ -14,7 +14,7 @@ public class CameraScript : Singleton<CameraScript> {
         // and pitch 53.
         var ratio = Camera.main.aspect;
 
-        var ratio_value = Mathf.Lerp(0, 1, (ratio - 1.33f) / 0.43999994f);
+        var ratio_value = Mathf.Lerp(0, 1, (ratio - 1.33f) / (1.77f - 1.33f));
         var fov = Mathf.Lerp(45f, 53f, 1 - ratio_value);
         var pitch = Mathf.Lerp(53, 56.5f, 1 - ratio_value);
 
