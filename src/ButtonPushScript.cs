@@ -90,8 +90,8 @@ IPointerExitHandler
         }
 
         // Mathf.Lerp clamps progress, so a step past 1 or below 0 never leaves the size range.
-        float temp = Mathf.Lerp(originalScale, extendedScale, progress);
-        t_transform.SetScaleXY(temp, temp);
+        float scale = Mathf.Lerp(originalScale, extendedScale, progress);
+        t_transform.SetScaleXY(scale, scale);
     }
 
     void ScaleDown()
@@ -106,8 +106,8 @@ IPointerExitHandler
             currentState = ScaleState.Normal;
         }
 
-        float temp = Mathf.Lerp(originalScale, extendedScale, progress);
-        t_transform.SetScaleXY(temp, temp);
+        float scale = Mathf.Lerp(originalScale, extendedScale, progress);
+        t_transform.SetScaleXY(scale, scale);
     }
 
     public void OnPointerUp(PointerEventData eventData)

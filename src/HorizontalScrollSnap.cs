@@ -14,9 +14,9 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
         public RectTransform rectTransform;
         public CanvasGroup canvasGroup;
 
-        public Item(RectTransform rect, CanvasGroup img) {
+        public Item(RectTransform rect, CanvasGroup canvasGroup) {
             this.rectTransform = rect;
-            this.canvasGroup = img;
+            this.canvasGroup = canvasGroup;
         }
     }
 
@@ -176,17 +176,17 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
     }
 
     void UpdateItemRenderer () {
-        float width = contentRectTransform.anchoredPosition.x;
+        float contentPosX = contentRectTransform.anchoredPosition.x;
         for (int i = 0; i < listItem.Count; i++) {
             // Distance of item i from centre in content units; scale and alpha peak at 0 and reach
             // their minimums at the affect widths.
-            float itemWidth = Mathf.Abs(width + (i * (this.itemWidth + this.itemDistance)));
+            float distance = Mathf.Abs(contentPosX + (i * (itemWidth + itemDistance)));
             // Lerp clamps, so items farther than affectScaleWidth stay at minScale; a zero affect
             // width divides by zero.
-            float scale = Mathf.Lerp(minScale, maxScale, Mathf.Lerp(1f, 0f, itemWidth / affectScaleWidth));
+            float scale = Mathf.Lerp(minScale, maxScale, Mathf.Lerp(1f, 0f, distance / affectScaleWidth));
             listItem[i].rectTransform.localScale = new Vector2(scale, scale);
 
-            float alpha = Mathf.Lerp(minAlpha, maxAlpha, Mathf.Lerp(1f, 0f, itemWidth / affectTransparentWidth));
+            float alpha = Mathf.Lerp(minAlpha, maxAlpha, Mathf.Lerp(1f, 0f, distance / affectTransparentWidth));
             listItem[i].canvasGroup.alpha = alpha;
         }
     }

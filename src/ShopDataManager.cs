@@ -92,7 +92,7 @@ public class ShopDataManager : Singleton<ShopDataManager>
     /// Runs on every Shop_UnlockNewItem. Tutorial 2 shows only the first time, because the flag is
     /// saved right after.
     /// </summary>
-    private void CloseTutorial1(Sprite unused, string strNo)
+    private void CloseTutorial1(Sprite unused, string itemName)
     {
         foreach (GameObject obj in tutorialObjs1)
         {
