@@ -36,8 +36,8 @@ public class WaveProcessUI : MonoBehaviour
 
     void OnBeginStage(int stage)
     {
-        // Spawning pauses at each stage start; ResumeSpawnEnemy, presumably called from the
-        // animation, resumes it.
+        // Spawning pauses at each stage start; ResumeSpawnEnemy, called by an event at the end of
+        // the stage animation, resumes it.
         Messenger.Broadcast<bool>(GameEvent.StopSpawnEnemy, true);
         txtStage.gameObject.SetActive(true);
         txtStage.text = (stage + 1).ToString();
